@@ -52,6 +52,7 @@ namespace VeldeTia
 
         // Geometry        
 
+        public const int Grid2PixelSize = GridSize;
         public int Grid2PixelY(int GridY) { return PanelY + PanelPaddingVertical + GridY * GridSize; }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace VeldeTia
 				// playlist.
 				MediaPlayer.IsRepeating = false;
 				MediaPlayer.Play(Songs.Playlist[Songs.CurrentSongIndex]);
-				MediaPlayer.MediaStateChanged += new EventHandler(MediaStateChangedEventHandler);
+				MediaPlayer.MediaStateChanged += new EventHandler<EventArgs>(MediaStateChangedEventHandler);
 				this.IsFirstUpdate = false;
 			}
 
@@ -153,7 +153,7 @@ namespace VeldeTia
 				return;
 			}
 
-			this.MySpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+			this.MySpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			this.MySpriteBatch.Draw(Globals.Options.BackgroundTexture, new Vector2(0, 0), Color.White);
 			Gameplay.Draw(this.MySpriteBatch, false);
