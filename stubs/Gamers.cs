@@ -31,13 +31,9 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public GamerServicesComponent(Game game) : base(game)
         {
-        }
-
-        public override void Initialize()
-        {
-            // MonoGame has initialised SDL by now.
+            // MonoGame has initialised SDL by now, and it takes in the new controller when the game
+            // initializes.
             VirtualController.Attach();
-            base.Initialize();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Microsoft.Xna.Framework.Storage
 
         public StorageContainer OpenContainer(string titleName)
         {
-            return new StorageContainer(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SavedGames", titleName));
+            return new StorageContainer(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "SavedGames", titleName));
         }
     }
 
