@@ -37,6 +37,7 @@ namespace VeldeTia.Tests
         /// What the first frames left, before any test ran.
         /// </summary>
         public readonly CMenu StartMenu;
+        public readonly bool StartShowsTitle;
         public readonly string[] StartMenuItems;
         public readonly COptions StartOptions;
         public readonly List<List<CBestTime>> StartBestTimes;
@@ -69,6 +70,7 @@ namespace VeldeTia.Tests
             Pad = SDL_JoystickOpen(0);
             Frames(2);
             StartMenu = MenuManager.CurrentMenu;
+            StartShowsTitle = StartMenu.ShowGameTitle;
             StartMenuItems = StartMenu.MenuItems.Select(item => item.Text).ToArray();
             StartOptions = Globals.Options;
             StartBestTimes = Globals.BestTimes;

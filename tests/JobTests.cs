@@ -31,7 +31,7 @@ namespace VeldeTia.Tests
             Assert.Equal(new Point(1280, 720), new Point(Fixture.Game.GraphicsDevice.PresentationParameters.BackBufferWidth, Fixture.Game.GraphicsDevice.PresentationParameters.BackBufferHeight));
             Assert.NotNull(MyStorageDevice.Device);
             Assert.Same(Globals.MenuMain, Fixture.StartMenu);
-            Assert.True(Globals.MenuMain.ShowGameTitle);
+            Assert.True(Fixture.StartShowsTitle);
             Assert.Equal(new[] { "New Game", "Unlock Full Game", "Best Times", "Options", "Help", "Credits", "Exit" }, Fixture.StartMenuItems);
             Assert.Equal("Background4", Fixture.StartOptions.BackgroundFileName);
             Assert.NotNull(Fixture.StartOptions.BackgroundTexture);
