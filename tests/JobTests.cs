@@ -243,7 +243,7 @@ namespace VeldeTia.Tests
                 Fixture.Press(Up);
                 Assert.Equal("Exit", Globals.MenuMain.MenuItems[Globals.MenuMain.SelectedIndex].Text);
                 Fixture.Set(A, true);
-                Fixture.Frame();
+                Fixture.Frame(false);
                 Fixture.Set(A, false);
                 Assert.True(MenuManager.WaitingSoundToExit);
                 Assert.Equal(SoundState.Playing, MenuManager.LastPlayingSound.State);

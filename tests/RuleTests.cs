@@ -99,32 +99,30 @@ namespace VeldeTia.Tests
         {
             Fixture.Restart();
             Globals.MenuOptions.Show(true);
+            void PressOnRow(int row, int button)
+            {
+                Globals.MenuOptions.SelectedIndex = row;
+                Fixture.Press(button);
+            }
             COptions options = Globals.Options;
             options.CustomWidth = 9;
             options.CustomHeight = 24;
             options.CustomMines = 10;
-            Globals.MenuOptions.SelectedIndex = 3;
-            Fixture.Press(Left);
-            Globals.MenuOptions.SelectedIndex = 4;
-            Fixture.Press(Right);
-            Globals.MenuOptions.SelectedIndex = 5;
-            Fixture.Press(Left);
+            PressOnRow(3, Left);
+            PressOnRow(4, Right);
+            PressOnRow(5, Left);
             Assert.Equal(new[] { 9, 24, 10 }, new[] { options.CustomWidth, options.CustomHeight, options.CustomMines });
 
             options.CustomWidth = 48;
             options.CustomHeight = 9;
             options.CustomMines = 47 * 8;
-            Globals.MenuOptions.SelectedIndex = 3;
-            Fixture.Press(Right);
-            Globals.MenuOptions.SelectedIndex = 4;
-            Fixture.Press(Left);
-            Globals.MenuOptions.SelectedIndex = 5;
-            Fixture.Press(Right);
+            PressOnRow(3, Right);
+            PressOnRow(4, Left);
+            PressOnRow(5, Right);
             Assert.Equal(new[] { 48, 9, 47 * 8 }, new[] { options.CustomWidth, options.CustomHeight, options.CustomMines });
 
             // A narrower board lowers the mines to its own maximum.
-            Globals.MenuOptions.SelectedIndex = 3;
-            Fixture.Press(Left);
+            PressOnRow(3, Left);
             Assert.Equal(46 * 8, options.CustomMines);
 
             // Held, the mines go on in steps of ten after a pause of 25 frames, then every 5.
