@@ -68,10 +68,12 @@ namespace VeldeTia
 			using (StorageContainer container = MyStorageDevice.Device.OpenContainer(Texts.GameName))
 			{
 				FileName = Path.Combine(container.Path, FileName);
-				FileStream fileStream = File.OpenRead(FileName);
-				XmlSerializer fileSerializer = new XmlSerializer(typeof(t));
-				ObjectToDeserialize = (t)fileSerializer.Deserialize(fileStream);
-				fileStream.Close();
+				// Closed on a failed read too, so a later save can replace the file.
+				using (FileStream fileStream = File.OpenRead(FileName))
+				{
+					XmlSerializer fileSerializer = new XmlSerializer(typeof(t));
+					ObjectToDeserialize = (t)fileSerializer.Deserialize(fileStream);
+				}
 			}
 		}
 
