@@ -120,7 +120,7 @@ namespace VeldeTia
                 // either side is held.
                 if (MenuItems[SelectedIndex].BlockUpAndDownWhenLeftOrRightPressed == false || Input.PressedState.MenuLeft == false && Input.PressedState.MenuRight == false)
                 {
-                    if (Input.IntermitentMenuUp)
+                    if (Input.IntermittentMenuUp)
                     {
                         SelectedIndex--;
                         if (SelectedIndex < 0)
@@ -143,7 +143,7 @@ namespace VeldeTia
                     }
                     else
                     {
-                        if (Input.IntermitentMenuDown)
+                        if (Input.IntermittentMenuDown)
                         {
                             SelectedIndex++;
                             if (SelectedIndex > MenuItems.Count - 1)
@@ -244,7 +244,7 @@ namespace VeldeTia
 
             return Convert.ToInt32(MyWidth);
         }
-        public int GetLongestMenuiItemStringWidth()
+        public int GetLongestMenuItemStringWidth()
         {
             float MyWidth = 0;
 
@@ -283,7 +283,7 @@ namespace VeldeTia
         /// Message lines fill the rows from the top; the two buttons sit on the last content row,
         /// with equal margins on the left and right.
         /// </summary>
-        public void DrawTwoButtonsWithOptionaMessage(SpriteBatch MySpriteBatch, string ButtonAText, string ButtonBText, params string[] MessageLines)
+        public void DrawTwoButtonsWithOptionalMessage(SpriteBatch MySpriteBatch, string ButtonAText, string ButtonBText, params string[] MessageLines)
         {
             const int BetweenButtons = 100;
 

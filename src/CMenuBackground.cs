@@ -83,7 +83,7 @@ namespace VeldeTia
             //Draw options we're highlighting
             mySpriteBatch.Draw(Textures.SelectedBackground, new Vector2(PanelRectangle.X + Grid2PixelSize + BackgroundMenuSelectedX * (BackgroundThumbnailWidth + ThumbnailSeparation) - (Textures.SelectedBackground.Width - BackgroundThumbnailWidth) / 2, PanelRectangle.Y + Grid2PixelSize + BackgroundMenuSelectedY * (BackgroundThumbnailHeight + ThumbnailSeparation) - (Textures.SelectedBackground.Height - BackgroundThumbnailHeight) / 2), Color.White);
 
-            DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.Select, Texts.Back);
+            DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.Select, Texts.Back);
         }
 
         public override void Update()
@@ -112,7 +112,7 @@ namespace VeldeTia
                 bool MenuMoved = false;
                 // Directions are checked independently, so a diagonal input moves on both axes in
                 // one frame while playing the move sound once.
-                if (Input.IntermitentMenuLeft)
+                if (Input.IntermittentMenuLeft)
                 {
                     MenuMoved = true;
                     BackgroundMenuSelectedX -= 1;
@@ -122,7 +122,7 @@ namespace VeldeTia
                         BackgroundMenuSelectedX = Textures.Backgrounds.GetUpperBound(0);
                     }
                 }
-                if (Input.IntermitentMenuRight)
+                if (Input.IntermittentMenuRight)
                 {
                     MenuMoved = true;
                     BackgroundMenuSelectedX += 1;
@@ -131,7 +131,7 @@ namespace VeldeTia
                         BackgroundMenuSelectedX = 0;
                     }
                 }
-                if (Input.IntermitentMenuUp)
+                if (Input.IntermittentMenuUp)
                 {
                     MenuMoved = true;
                     BackgroundMenuSelectedY -= 1;
@@ -140,7 +140,7 @@ namespace VeldeTia
                         BackgroundMenuSelectedY = Textures.Backgrounds.GetUpperBound(1);
                     }
                 }
-                if (Input.IntermitentMenuDown)
+                if (Input.IntermittentMenuDown)
                 {
                     MenuMoved = true;
                     BackgroundMenuSelectedY += 1;

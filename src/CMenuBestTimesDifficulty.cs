@@ -14,7 +14,7 @@ namespace VeldeTia
             MenuItems.Add(SMenuItem.CreateNew(Texts.MenuBestTimes_Part1 + Texts.Difficulty1 + Texts.MenuBestTimes_Part2, Difficulty1EventHandler, false));
             MenuItems.Add(SMenuItem.CreateNew(Texts.MenuBestTimes_Part1 + Texts.Difficulty2 + Texts.MenuBestTimes_Part2, Difficulty2EventHandler, false));
 
-            PanelContentWidth = GetLongestMenuiItemStringWidth();
+            PanelContentWidth = GetLongestMenuItemStringWidth();
             this.PanelContentGridHeight = MenuItems.Count;    
           
             MenuItemsGridY = 0;

@@ -52,8 +52,8 @@ namespace VeldeTia
             //Center our options on the screen
             int ButtonBWidth = GetButtonWithStringWidth(Texts.Back);
             // Half the unused width on each side centres the Back button in the panel.
-            int PaddingBetchweenContent = (PanelRectangle.Width - ButtonBWidth) / 2;
-            int RequiredPositionX = PanelRectangle.X + PaddingBetchweenContent;
+            int PaddingBetweenContent = (PanelRectangle.Width - ButtonBWidth) / 2;
+            int RequiredPositionX = PanelRectangle.X + PaddingBetweenContent;
             // The button sits on the final content row, PanelContentGridHeight - 1.
             DrawButtonWithString(mySpriteBatch, Textures.ButtonB, Texts.Back, false, new Vector2(RequiredPositionX, Grid2PixelY(PanelContentGridHeight - 1)));
         }

@@ -20,7 +20,7 @@ namespace VeldeTia
 		public override void Draw(SpriteBatch mySpriteBatch)
 		{
 			base.Draw(mySpriteBatch);
-			DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.UnlockFullGame, Texts.Back, new string[] {Texts.BestTimesTrialNotice1 });
+			DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.UnlockFullGame, Texts.Back, new string[] {Texts.BestTimesTrialNotice1 });
 		}
 
 		public override void Update()

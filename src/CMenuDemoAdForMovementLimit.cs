@@ -21,7 +21,7 @@ namespace VeldeTia
         public override void Draw(SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            base.DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.UnlockFullGame, Texts.ReturnToMainMenu, new string[]
+            base.DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.UnlockFullGame, Texts.ReturnToMainMenu, new string[]
             {
                 Texts.TrialNotice1,
                 Texts.TrialNotice2

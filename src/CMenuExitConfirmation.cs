@@ -21,7 +21,7 @@ namespace VeldeTia
         public override void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch mySpriteBatch)
         {
             base.Draw(mySpriteBatch);
-            DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.Yes, Texts.No, Texts.QuitGameQuestion);
+            DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.Yes, Texts.No, Texts.QuitGameQuestion);
         }
 
         public override void Update()

@@ -63,7 +63,7 @@ namespace VeldeTia
             DrawStringWithShadow(mySpriteBatch, Texts.HelpController_Y2, new Vector2(TextLeftPosition, ContentY + 60 * RowCount - 25), TextColor);            
             RowCount += 1;
 
-            DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.NextPage, Texts.Back);
+            DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.NextPage, Texts.Back);
         }
 
         public override void Update()

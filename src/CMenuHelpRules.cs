@@ -34,7 +34,7 @@ namespace VeldeTia
 					DrawBulletWithShadow(mySpriteBatch, new Vector2(optionStartX + bulletX, optionStartY + i * itemSeparation), TextColor);
 			}		
 			
-			DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.MainMenu, Texts.PreviousPage);
+			DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.MainMenu, Texts.PreviousPage);
 		}
 
 		public override void Update()

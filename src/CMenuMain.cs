@@ -106,7 +106,7 @@ namespace VeldeTia
                 SetMainMenuInitialSelectedIndex();
             }
 
-            PanelContentWidth = GetLongestMenuiItemStringWidth();
+            PanelContentWidth = GetLongestMenuItemStringWidth();
             this.PanelContentGridHeight = MenuItems.Count;      
         }
         private void SetMainMenuInitialSelectedIndex()

@@ -23,7 +23,7 @@ namespace VeldeTia
         {
             base.Draw(mySpriteBatch);
 
-            DrawTwoButtonsWithOptionaMessage(mySpriteBatch, Texts.Yes, Texts.No, Texts.QuitGameQuestion);
+            DrawTwoButtonsWithOptionalMessage(mySpriteBatch, Texts.Yes, Texts.No, Texts.QuitGameQuestion);
         }
 
         public override void Update()

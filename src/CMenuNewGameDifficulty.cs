@@ -25,7 +25,7 @@ namespace VeldeTia
 			this.PanelContentGridHeight = this.MenuItems.Count;
 			this.MenuItemsGridY = 0;
 
-			this.LongestOptionWithValueStringWidth = this.GetLongestMenuiItemStringWidth();
+			this.LongestOptionWithValueStringWidth = this.GetLongestMenuItemStringWidth();
 
 			this.NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
 

@@ -36,7 +36,7 @@ namespace VeldeTia
             this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_CustomWidth, null, false, true));
             this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_CustomHeight, null, false, true));
             this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_CustomMines, null, false, true));
-            this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_SelectBackdground, this.OptionsMenu_SelectBackgroundEventHandler, false));
+            this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_SelectBackground, this.OptionsMenu_SelectBackgroundEventHandler, false));
             this.MenuItems.Add(SMenuItem.CreateNew(Texts.MenuOptions_Back, this.OptionsMenu_BackAndSaveEventHandler, false));
             this.PanelContentGridHeight = this.MenuItems.Count;
             this.MenuItemsGridY = 0;
@@ -44,7 +44,7 @@ namespace VeldeTia
             {
                 this.SelectedIndex = 0;
             }
-            this.LongestOptionWithValueStringWidth = this.GetLongestMenuiItemStringWidth();
+            this.LongestOptionWithValueStringWidth = this.GetLongestMenuItemStringWidth();
             this.NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
             // Room for 40px left margin, longest label, plus 30 "I" glyphs, which is the width of
             // a full volume bar.
@@ -61,7 +61,7 @@ namespace VeldeTia
                 int y = this.MenuItemsGridY + i;
                 if (i == 0 || i == 1)
                 {
-                    int BarWitdh = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
+                    int BarWidth = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
                     // Each bar is one "I" glyph; 30 bars match the 0..30 range enforced in Update.
                     for (int j = 1; j <= 30; j++)
                     {
@@ -74,7 +74,7 @@ namespace VeldeTia
                         {
                             BarColor = j <= Globals.Options.MusicVolumeBars ? Color.LightGreen : this.TextColorDisabled;
                         }
-                        base.DrawStringWithShadowBold(mySpriteBatch, "I", new Vector2(xForValues + (j - 1) * BarWitdh, this.Grid2PixelY(y)), BarColor);
+                        base.DrawStringWithShadowBold(mySpriteBatch, "I", new Vector2(xForValues + (j - 1) * BarWidth, this.Grid2PixelY(y)), BarColor);
                     }
                 }
                 if (i == 2)
@@ -185,9 +185,9 @@ namespace VeldeTia
                         {
                             Globals.Options.CustomMines = 10;
                         }
-                        if (Globals.Options.CustomMines > Globals.Options.GetCustoMaximumMines())
+                        if (Globals.Options.CustomMines > Globals.Options.GetCustomMaximumMines())
                         {
-                            Globals.Options.CustomMines = Globals.Options.GetCustoMaximumMines();
+                            Globals.Options.CustomMines = Globals.Options.GetCustomMaximumMines();
                         }
                         break;
                     }
@@ -228,7 +228,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 5)
                         {
-                            if (Globals.Options.CustomMines < Globals.Options.GetCustoMaximumMines())
+                            if (Globals.Options.CustomMines < Globals.Options.GetCustomMaximumMines())
                             {
                                 // Can overshoot the maximum by up to 9 when stepping by 10;
                                 // clamped just below.
@@ -238,9 +238,9 @@ namespace VeldeTia
                         }
                         SoundEffect.MasterVolume = Globals.Options.SoundVolumeFactor;
                         MediaPlayer.Volume = Globals.Options.MusicVolumeFactor;
-                        if (Globals.Options.CustomMines > Globals.Options.GetCustoMaximumMines())
+                        if (Globals.Options.CustomMines > Globals.Options.GetCustomMaximumMines())
                         {
-                            Globals.Options.CustomMines = Globals.Options.GetCustoMaximumMines();
+                            Globals.Options.CustomMines = Globals.Options.GetCustomMaximumMines();
                         }
                     }
                     // Returns rather than breaks so the left branch's break and this path both end

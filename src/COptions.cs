@@ -16,8 +16,8 @@ namespace VeldeTia
 		[XmlIgnore] public Texture2D BackgroundTexture;
 		public int SoundVolumeBars = Constants.TotalVolumeBars;
 		public int MusicVolumeBars = Constants.TotalVolumeBars;
-		public int CustomWidth = Constants.CustomMaximunWidth;
-		public int CustomHeight = Constants.CustomMaximunHeight;
+		public int CustomWidth = Constants.CustomMaximumWidth;
+		public int CustomHeight = Constants.CustomMaximumHeight;
 		public int CustomMines = Constants.CustomDefaultMines;
 		public bool VibrationEnabled = true;
 
@@ -43,7 +43,7 @@ namespace VeldeTia
 		/// Leaves at least one full row and one full column free of mines; for example 9x9 allows
 		/// 64 mines.
 		/// </summary>
-		public int GetCustoMaximumMines()
+		public int GetCustomMaximumMines()
 		{
 			return (this.CustomWidth - 1) * (this.CustomHeight - 1);
 		}

@@ -79,8 +79,8 @@ namespace VeldeTia
 		/// 48 by 24 squares fits the board pixel limits at 22.5 pixels per square: 1080/48 and
 		/// 540/24.
 		/// </summary>
-		public const int CustomMaximunWidth = 48;
-		public const int CustomMaximunHeight = 24;
+		public const int CustomMaximumWidth = 48;
+		public const int CustomMaximumHeight = 24;
 		/// <summary>
 		/// Used as the starting custom mine count; it must stay within (width-1)*(height-1) for the
 		/// default 48x24 board, which allows 1081.
@@ -118,7 +118,7 @@ namespace VeldeTia
 		public static string MenuBestTimes_Part1 = "Best Times (";
 		public static string MenuBestTimes_Part2 = ")";
 
-		public static string MenuOptions_SelectBackdground = "Select Background";
+		public static string MenuOptions_SelectBackground = "Select Background";
 		public static string MenuOptions_SoundVolume = "Sound Volume:";
 		public static string MenuOptions_MusicVolume = "Music Volume:";
 		public static string MenuOptions_Vibration = "Vibration:";

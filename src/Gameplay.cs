@@ -435,15 +435,15 @@ namespace VeldeTia
    }
    mySpriteBatch.Draw(Textures.ScoreboardBackground, new Vector2(ScoreboardX, ScoreboardsY), BoardSquareAndScoreboardBackgroundTransparency);
    mySpriteBatch.Draw(Textures.ScoreboardBackground, new Vector2(SecondScoreboardX, ScoreboardsY), BoardSquareAndScoreboardBackgroundTransparency);
-   int xSquareHolder = ScoreboardX + 33 - 10;
-   int xScoreboard = SecondScoreboardX + 33 - 10;
-   int ySquareHolder = ScoreboardsY + 14 - 10;
-   mySpriteBatch.Draw(Textures.Clock, new Vector2(xSquareHolder, ySquareHolder), Color.White);
-   mySpriteBatch.Draw(Textures.Mine, new Vector2(xScoreboard, ySquareHolder), Color.White);
-   DrawScoreboardNumber(mySpriteBatch, xSquareHolder + Textures.Clock.Width, ySquareHolder + 10, GetSeconds());
+   int xClock = ScoreboardX + 33 - 10;
+   int xMines = SecondScoreboardX + 33 - 10;
+   int yIcons = ScoreboardsY + 14 - 10;
+   mySpriteBatch.Draw(Textures.Clock, new Vector2(xClock, yIcons), Color.White);
+   mySpriteBatch.Draw(Textures.Mine, new Vector2(xMines, yIcons), Color.White);
+   DrawScoreboardNumber(mySpriteBatch, xClock + Textures.Clock.Width, yIcons + 10, GetSeconds());
    // Remaining mines can go negative when there are more flags than mines; DrawScoreboardNumber
    // shows the minus sign for this.
-   DrawScoreboardNumber(mySpriteBatch, xScoreboard + Textures.Mine.Width, ySquareHolder + 10, BoardMines - GetFlagsCount());
+   DrawScoreboardNumber(mySpriteBatch, xMines + Textures.Mine.Width, yIcons + 10, BoardMines - GetFlagsCount());
   }
 
   public static void DrawDealingSquares(SpriteBatch mySpriteBatch)
@@ -486,7 +486,7 @@ namespace VeldeTia
    }
   }
 
-  public static void Draw(SpriteBatch mySpriteBatch, bool takinScreenshot)
+  public static void Draw(SpriteBatch mySpriteBatch, bool takingScreenshot)
   {
    if (GameplayState == EGameplayState.NoGame)
    {
@@ -897,17 +897,17 @@ namespace VeldeTia
      }
      if (countFlagAdjacentSquares == BoardSquares[CursorSquarePoint.X, CursorSquarePoint.Y].Number)
      {
-      bool MineFounded = false;
+      bool MineFound = false;
       foreach (Point adjacentPoint in GetAdjacentPoints(CursorSquarePoint.X, CursorSquarePoint.Y))
       {
        if (BoardSquares[adjacentPoint.X, adjacentPoint.Y].HasCover && BoardSquares[adjacentPoint.X, adjacentPoint.Y].Mark != ESquareMark.Flag && BoardSquares[adjacentPoint.X, adjacentPoint.Y].HasMine)
        {
-        MineFounded = true;
+        MineFound = true;
         GameplayState = EGameplayState.GameOver;
         Sounds.PlayGameOver();
        }
       }
-      if (MineFounded == false)
+      if (MineFound == false)
       {
        foreach (Point adjacentPoint in GetAdjacentPoints(CursorSquarePoint.X, CursorSquarePoint.Y))
        {

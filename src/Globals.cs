@@ -59,7 +59,7 @@ namespace VeldeTia
 			}
 		}
 			
-		public static void DeserializeFromFile<t>(string FileName, out t ObjectToDeserialize)
+		public static void DeserializeFromFile<T>(string FileName, out T ObjectToDeserialize)
 		{
 			Globals.GameInstance.ResetElapsedTime();
 			// Throws so the Load callers fall back to defaults when no device is present.
@@ -71,8 +71,8 @@ namespace VeldeTia
 				// Closed on a failed read too, so a later save can replace the file.
 				using (FileStream fileStream = File.OpenRead(FileName))
 				{
-					XmlSerializer fileSerializer = new XmlSerializer(typeof(t));
-					ObjectToDeserialize = (t)fileSerializer.Deserialize(fileStream);
+					XmlSerializer fileSerializer = new XmlSerializer(typeof(T));
+					ObjectToDeserialize = (T)fileSerializer.Deserialize(fileStream);
 				}
 			}
 		}
@@ -210,10 +210,10 @@ namespace VeldeTia
 			if (text == null)
 				text = GetPlayerGamertag();
 
-			bool repeatConfirmationProcess;
+			bool nothingRemoved;
 			do
 			{
-				repeatConfirmationProcess = true;
+				nothingRemoved = true;
 
 				// Removes characters the menu font cannot draw, one at a time, restarting the scan
 				// after each removal until none are left.
@@ -226,11 +226,11 @@ namespace VeldeTia
 						if (text == null)
 							text = "";
 
-						repeatConfirmationProcess = false;
+						nothingRemoved = false;
 						break;
 					}
 				}
-			} while (!repeatConfirmationProcess);
+			} while (!nothingRemoved);
 
 			// Runs on the callback thread while the game loop keeps running.
 			CheckBestTime(true, Gameplay.GetDifficulty().Value, Gameplay.GetSeconds(), text);

@@ -48,7 +48,7 @@ namespace VeldeTia
 
     /// <summary>
     /// Turns gamepad state into directions and buttons, with two key-repeat schemes. The
-    /// Intermitent ones repeat at a fixed pace; the Accelerated ones repeat faster the longer a
+    /// Intermittent ones repeat at a fixed pace; the Accelerated ones repeat faster the longer a
     /// direction is held.
     /// </summary>
     class Input
@@ -60,14 +60,14 @@ namespace VeldeTia
         /// True on the first frame of a press, then again each time the repeat counter runs out
         /// while the direction stays held.
         /// </summary>
-        public static bool IntermitentLeft { get { if ((PressedState.Left && !PreviousPressedState.Left) || (PressedState.Left && IntermitentWaitToRepeatCounter == 0)) return true; return false; } }
-        public static bool IntermitentRight { get { if ((PressedState.Right && !PreviousPressedState.Right) || (PressedState.Right && IntermitentWaitToRepeatCounter == 0)) return true; return false; } }
-        public static bool IntermitentUp { get { if ((PressedState.Up && !PreviousPressedState.Up) || (PressedState.Up && IntermitentWaitToRepeatCounter == 0)) return true; return false; } }
-        public static bool IntermitentDown { get { if ((PressedState.Down && !PreviousPressedState.Down) || (PressedState.Down && IntermitentWaitToRepeatCounter == 0)) return true; return false; } }
-        public static bool IntermitentMenuLeft { get { return IntermitentLeft; } }
-        public static bool IntermitentMenuRight { get { return IntermitentRight; } }
-        public static bool IntermitentMenuUp { get { return IntermitentUp; } }
-        public static bool IntermitentMenuDown { get { return IntermitentDown; } }
+        public static bool IntermittentLeft { get { if ((PressedState.Left && !PreviousPressedState.Left) || (PressedState.Left && IntermittentWaitToRepeatCounter == 0)) return true; return false; } }
+        public static bool IntermittentRight { get { if ((PressedState.Right && !PreviousPressedState.Right) || (PressedState.Right && IntermittentWaitToRepeatCounter == 0)) return true; return false; } }
+        public static bool IntermittentUp { get { if ((PressedState.Up && !PreviousPressedState.Up) || (PressedState.Up && IntermittentWaitToRepeatCounter == 0)) return true; return false; } }
+        public static bool IntermittentDown { get { if ((PressedState.Down && !PreviousPressedState.Down) || (PressedState.Down && IntermittentWaitToRepeatCounter == 0)) return true; return false; } }
+        public static bool IntermittentMenuLeft { get { return IntermittentLeft; } }
+        public static bool IntermittentMenuRight { get { return IntermittentRight; } }
+        public static bool IntermittentMenuUp { get { return IntermittentUp; } }
+        public static bool IntermittentMenuDown { get { return IntermittentDown; } }
 
         public static bool AcceleratedLeft { get { if ((PressedState.Left && !PreviousPressedState.Left) || (PressedState.Left && AcceleratedWaitToRepeatCounter == 0)) return true; return false; } }
         public static bool AcceleratedRight { get { if ((PressedState.Right && !PreviousPressedState.Right) || (PressedState.Right && AcceleratedWaitToRepeatCounter == 0)) return true; return false; } }
@@ -80,8 +80,8 @@ namespace VeldeTia
         /// </summary>
         public const int WaitToRepeatKeyPause = 15;
         public const int WaitToRepeatKeyPauseAcceleration = 2;
-		public const int WaitToRepeatKeyPauseMinimun = 5;
-		public static int IntermitentWaitToRepeatCounter = 0;
+		public const int WaitToRepeatKeyPauseMinimum = 5;
+		public static int IntermittentWaitToRepeatCounter = 0;
         public static int AcceleratedWaitToRepeatCounter = 0;
         public static int AcceleratedWaitToRepeatPause = 0;
         public static SInputState PressedState;
@@ -89,8 +89,8 @@ namespace VeldeTia
         public static PlayerIndex? LockedPlayerIndex = null;
 
         /// <summary>
-        /// Runs before the frame's input is read. Update2 must run after the
-        /// Intermitent/Accelerated properties are read, or a zero counter gets reloaded before the
+        /// Runs before the frame's input is read. ReloadRepeatCounters must run after the
+        /// Intermittent/Accelerated properties are read, or a zero counter gets reloaded before the
         /// repeat is seen.
         /// </summary>
         public static void Update()
@@ -98,9 +98,9 @@ namespace VeldeTia
             // Saves the last frame so edge checks (pressed now, not before) can work.
             PreviousPressedState = PressedState;
             PressedState = GetPressedState();
-            if (IntermitentWaitToRepeatCounter > 0)
+            if (IntermittentWaitToRepeatCounter > 0)
             {
-                IntermitentWaitToRepeatCounter--;
+                IntermittentWaitToRepeatCounter--;
             }
             if (AcceleratedWaitToRepeatCounter > 0)
             {
@@ -108,22 +108,22 @@ namespace VeldeTia
             }
         }
 
-        public static void Update2()
+        public static void ReloadRepeatCounters()
         {
             // When the counter runs out with a direction still held, the fixed pause is loaded
             // again for the next repeat.
-            if (IntermitentWaitToRepeatCounter == 0)
+            if (IntermittentWaitToRepeatCounter == 0)
             {
                 if (PressedState.Left || PressedState.Right || PressedState.Up || PressedState.Down)
                 {
-                    IntermitentWaitToRepeatCounter = WaitToRepeatKeyPause;
+                    IntermittentWaitToRepeatCounter = WaitToRepeatKeyPause;
                 }
             }
             // A new press restarts the wait, so the first repeat always comes a full pause after
             // the press.
             if ((PressedState.Left && !PreviousPressedState.Left) || (PressedState.Right && !PreviousPressedState.Right) || (PressedState.Up && !PreviousPressedState.Up) || (PressedState.Down && !PreviousPressedState.Down))
             {
-                IntermitentWaitToRepeatCounter = WaitToRepeatKeyPause;
+                IntermittentWaitToRepeatCounter = WaitToRepeatKeyPause;
             }
 
 
@@ -133,9 +133,9 @@ namespace VeldeTia
                 {
                     // Each accelerated repeat shortens the next wait.
                     AcceleratedWaitToRepeatPause -= WaitToRepeatKeyPauseAcceleration;
-					if (AcceleratedWaitToRepeatPause < WaitToRepeatKeyPauseMinimun)
+					if (AcceleratedWaitToRepeatPause < WaitToRepeatKeyPauseMinimum)
 					{
-						AcceleratedWaitToRepeatPause = WaitToRepeatKeyPauseMinimun;
+						AcceleratedWaitToRepeatPause = WaitToRepeatKeyPauseMinimum;
 					}
                     AcceleratedWaitToRepeatCounter = AcceleratedWaitToRepeatPause;
                 }

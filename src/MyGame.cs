@@ -115,7 +115,7 @@ namespace VeldeTia
 			Gameplay.Update();
 			MenuManager.Update();
 			// Runs after gameplay and menus have read the input of this frame.
-			Input.Update2();
+			Input.ReloadRepeatCounters();
 			Vibration.Update();
 			UpdateWindowsAndDebugSpecific();
 			// During play, input stays with the last controller used; menus accept any controller.

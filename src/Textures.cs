@@ -122,7 +122,7 @@ namespace VeldeTia
             // Both the array bounds and the file numbering come from this size; changing it
             // changes which "BackgroundN" files must exist.
             Backgrounds = new SBackground[5, 4];
-            int i2 = 1;
+            int backgroundNumber = 1;
             // Rows form the outer loop, so numbering runs across a row first: [0,0] is
             // Background1, [4,0] is Background5 and [0,1] is Background6, up to Background20 at
             // [4,3].
@@ -130,12 +130,12 @@ namespace VeldeTia
             {
                 for (int x = 0; x <= Backgrounds.GetUpperBound(0); x++)
                 {
-                    Backgrounds[x, y].FileName = "Background" + i2;
+                    Backgrounds[x, y].FileName = "Background" + backgroundNumber;
                     Backgrounds[x, y].Texture = contentManager.Load<Texture2D>(Backgrounds[x, y].FileName);
                     // Each background needs a matching asset named "Thumbnail" plus the same file
                     // name, for example "ThumbnailBackground7".
                     Backgrounds[x, y].ThumbnailTexture = contentManager.Load<Texture2D>("Thumbnail" + Backgrounds[x, y].FileName);
-                    i2++;
+                    backgroundNumber++;
                 }
             }
         }
