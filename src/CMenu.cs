@@ -66,7 +66,7 @@ namespace VeldeTia
         /// <summary>
         /// Centres the panel horizontally on a fixed 1280-pixel-wide screen.
         /// </summary>
-        public int PanelX { get { return (1280 - PanelWidth) / 2; } }
+        public int PanelX { get { return (Constants.ScreenWidth - PanelWidth) / 2; } }
         public int PanelY
         {
             get
@@ -75,12 +75,12 @@ namespace VeldeTia
                 {
                     // Centres the panel in the space left below the title (which starts at 102
                     // plus the title height), then lifts it 25 pixels.
-                    return 102 + Textures.Title.Height + (720 - (102 + Textures.Title.Height) - PanelHeight) / 2 - 25;
+                    return MenuManager.TitleY + Textures.Title.Height + (Constants.ScreenHeight - (MenuManager.TitleY + Textures.Title.Height) - PanelHeight) / 2 - 25;
                 }
                 else
                 {
                     // Centres the panel vertically on a fixed 720-pixel-tall screen.
-                    return (720 - PanelHeight) / 2;
+                    return (Constants.ScreenHeight - PanelHeight) / 2;
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace VeldeTia
         {
             // One full cycle every 40 updates, so the selected item's sway repeats every 40
             // frames.
-            AnimationAngle += (Math.PI * 2 / 40d);
+            AnimationAngle += Constants.MenuAnimationAngleVelocity;
             if (AnimationAngle > 2 * Math.PI)
             {
                 AnimationAngle -= 2 * Math.PI;
@@ -196,7 +196,7 @@ namespace VeldeTia
         public void DrawStringWithShadowBoldCentered(SpriteBatch MySpriteBatch, string Text, int LocationY, Color TextColor)
         {
             Vector2 BoldSize = Textures.MenuBoldSpriteFont.MeasureString(Text);
-            int LocationX = (1280 - (int)BoldSize.X) / 2;
+            int LocationX = (Constants.ScreenWidth - (int)BoldSize.X) / 2;
             DrawStringWithShadowBold(MySpriteBatch, Text, new Vector2(LocationX, LocationY), TextColor);
         }
 
@@ -318,8 +318,7 @@ namespace VeldeTia
                 Color CurrentItemColor = Color.White;
                 if (CurrentItemIndex == SelectedIndex)
                 {
-                    // Selected colour matches HelpTagsTextColor.
-                    CurrentItemColor = new Color(255, 200, 0);
+                    CurrentItemColor = HelpTagsTextColor;
                 }
                 // Disabled wins over selected, so a selected disabled item still draws grey.
                 if (MenuItems[CurrentItemIndex].Disabled)
@@ -331,7 +330,7 @@ namespace VeldeTia
 
                 // Centres on the screen using the bold font width for the selected item, since
                 // that item is drawn bold.
-                Vector2 CurrentItemLocation = new Vector2((int)((1280 - Convert.ToInt32((CurrentItemIndex == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(CurrentItemText).X)) / 2),
+                Vector2 CurrentItemLocation = new Vector2((Constants.ScreenWidth - Convert.ToInt32((CurrentItemIndex == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(CurrentItemText).X)) / 2,
                                                               Grid2PixelY(CurrentLineGridY));
                 if (MenuItemsCentered == false)
                 {
@@ -340,7 +339,7 @@ namespace VeldeTia
                 if (CurrentItemIndex == SelectedIndex)
                 {
                     // Sways up to 2 pixels left and right in step with AnimationAngle.
-                    CurrentItemLocation.X += (float)((double)Math.Sin(AnimationAngle) * 2);
+                    CurrentItemLocation.X += (float)(Math.Sin(AnimationAngle) * Constants.MenuAnimationRadius);
                 }
 
                 string CurrentText = MenuItems[CurrentItemIndex].Text;

@@ -58,7 +58,7 @@ namespace VeldeTia
 
             List<CBestTime> CurrentBestTimes = Globals.BestTimes[DifficultyToShow];
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Constants.MaxBestTimesCount; i++)
             {
                 int LineY = Grid2PixelY(2 + i);
 

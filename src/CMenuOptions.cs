@@ -48,7 +48,7 @@ namespace VeldeTia
             this.NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
             // Room for 40px left margin, longest label, plus 30 "I" glyphs, which is the width of
             // a full volume bar.
-            this.PanelContentWidth = 40 + this.LongestOptionWithValueStringWidth + 30 * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
+            this.PanelContentWidth = 40 + this.LongestOptionWithValueStringWidth + Constants.TotalVolumeBars * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
         }
         public override void Draw(SpriteBatch mySpriteBatch)
         {
@@ -63,7 +63,7 @@ namespace VeldeTia
                 {
                     int BarWidth = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
                     // Each bar is one "I" glyph; 30 bars match the 0..30 range enforced in Update.
-                    for (int j = 1; j <= 30; j++)
+                    for (int j = 1; j <= Constants.TotalVolumeBars; j++)
                     {
                         Color BarColor;
                         if (i == 0)
@@ -129,7 +129,7 @@ namespace VeldeTia
                     {
                         // First press waits 25 frames before auto-repeat starts; after that each
                         // repeat comes every 5 frames.
-                        MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuLeft ? 5 : 25;
+                        MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuLeft ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause;
                         if (SelectedIndex == 0)
                         {
                             if (Globals.Options.SoundVolumeBars > 0)
@@ -150,7 +150,7 @@ namespace VeldeTia
                         {
                             // Custom width range is 9..48 and height 9..24, enforced by these
                             // guards and the right-arrow ones.
-                            if (Globals.Options.CustomWidth > 9)
+                            if (Globals.Options.CustomWidth > Constants.CustomMinimumWidth)
                             {
                                 Globals.Options.CustomWidth--;
                                 Sounds.MenuMove.Play();
@@ -158,7 +158,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 4)
                         {
-                            if (Globals.Options.CustomHeight > 9)
+                            if (Globals.Options.CustomHeight > Constants.CustomMinimumHeight)
                             {
                                 Globals.Options.CustomHeight--;
                                 Sounds.MenuMove.Play();
@@ -166,7 +166,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 5)
                         {
-                            if (Globals.Options.CustomMines > 10)
+                            if (Globals.Options.CustomMines > Constants.CustomMinimumMines)
                             {
                                 // Held key steps mines by 10, a single press by 1; the step can
                                 // cross below 10, hence the clamp after. Example: 15 held left
@@ -181,9 +181,9 @@ namespace VeldeTia
                         MediaPlayer.Volume = Globals.Options.MusicVolumeFactor;
                         // Clamping here also fixes a mine count left too high after width or
                         // height shrank the maximum.
-                        if (Globals.Options.CustomMines < 10)
+                        if (Globals.Options.CustomMines < Constants.CustomMinimumMines)
                         {
-                            Globals.Options.CustomMines = 10;
+                            Globals.Options.CustomMines = Constants.CustomMinimumMines;
                         }
                         if (Globals.Options.CustomMines > Globals.Options.GetCustomMaximumMines())
                         {
@@ -193,10 +193,10 @@ namespace VeldeTia
                     }
                     if (Input.PressedState.MenuRight && (!Input.PreviousPressedState.MenuRight || (Input.PreviousPressedState.MenuRight && MenuWaitToRepeatKeyCounter == 0)))
                     {
-                        MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuRight ? 5 : 25;
+                        MenuWaitToRepeatKeyCounter = Input.PreviousPressedState.MenuRight ? Constants.MenuWaitToRepeatKeyShortPause : Constants.MenuWaitToRepeatKeyLongPause;
                         if (SelectedIndex == 0)
                         {
-                            if (Globals.Options.SoundVolumeBars < 30)
+                            if (Globals.Options.SoundVolumeBars < Constants.TotalVolumeBars)
                             {
                                 Globals.Options.SoundVolumeBars++;
                                 Sounds.MenuMove.Play();
@@ -204,7 +204,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 1)
                         {
-                            if (Globals.Options.MusicVolumeBars < 30)
+                            if (Globals.Options.MusicVolumeBars < Constants.TotalVolumeBars)
                             {
                                 Globals.Options.MusicVolumeBars++;
                                 Sounds.MenuMove.Play();
@@ -212,7 +212,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 3)
                         {
-                            if (Globals.Options.CustomWidth < 48)
+                            if (Globals.Options.CustomWidth < Constants.CustomMaximumWidth)
                             {
                                 Globals.Options.CustomWidth++;
                                 Sounds.MenuMove.Play();
@@ -220,7 +220,7 @@ namespace VeldeTia
                         }
                         else if (SelectedIndex == 4)
                         {
-                            if (Globals.Options.CustomHeight < 24)
+                            if (Globals.Options.CustomHeight < Constants.CustomMaximumHeight)
                             {
                                 Globals.Options.CustomHeight++;
                                 Sounds.MenuMove.Play();

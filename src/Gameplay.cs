@@ -58,9 +58,9 @@ namespace VeldeTia
    // Tries sizing squares from the 540-pixel height first and falls back to the width-based size
    // if the board would then exceed 1080 pixels. For 30x16: 540/16 = 33 and 30*33 = 990 fits, so
    // squares are 33 pixels.
-   int SquareSizeFixedWidth = 1080 / BoardWidth;
-   int SquareSizeFixedHeight = 540 / BoardHeight;
-   if (BoardHeight * SquareSizeFixedHeight <= 540 && BoardWidth * SquareSizeFixedHeight <= 1080)
+   int SquareSizeFixedWidth = Constants.MaxBoardPixelsWidth / BoardWidth;
+   int SquareSizeFixedHeight = Constants.MaxBoardPixelsHeight / BoardHeight;
+   if (BoardHeight * SquareSizeFixedHeight <= Constants.MaxBoardPixelsHeight && BoardWidth * SquareSizeFixedHeight <= Constants.MaxBoardPixelsWidth)
    {
     SquareSize = SquareSizeFixedHeight;
    }
@@ -68,9 +68,9 @@ namespace VeldeTia
    {
     SquareSize = SquareSizeFixedWidth;
    }
-   BoardX = (1280 - SquareSize * BoardWidth) / 2;
+   BoardX = (Constants.ScreenWidth - SquareSize * BoardWidth) / 2;
    // Centres the board vertically in 720 pixels, with 64 pixels kept below it for the scoreboards.
-   BoardY = (720 - (SquareSize * BoardHeight + 64)) / 2;
+   BoardY = (Constants.ScreenHeight - (SquareSize * BoardHeight + Constants.ScoreBoardHeight)) / 2;
   }
 
   public static void ResetBoardSquares()
@@ -191,26 +191,26 @@ namespace VeldeTia
      newOriginDestinationVector.Destination = GetSquareVector(x, y);
      if (RandomGenerator.Next(2) == 0)
      {
-      newOriginDestinationVector.Origin.X = RandomGenerator.Next(-SquareSize - 100, 1280 + 100);
+      newOriginDestinationVector.Origin.X = RandomGenerator.Next(-SquareSize - 100, Constants.ScreenWidth + 100);
       if (y < BoardHeight / 2)
       {
        newOriginDestinationVector.Origin.Y = -SquareSize - RandomGenerator.Next(100);
       }
       else
       {
-       newOriginDestinationVector.Origin.Y = 720 + RandomGenerator.Next(100);
+       newOriginDestinationVector.Origin.Y = Constants.ScreenHeight + RandomGenerator.Next(100);
       }
      }
      else
      {
-      newOriginDestinationVector.Origin.Y = RandomGenerator.Next(-SquareSize - 100, 720 + 100);
+      newOriginDestinationVector.Origin.Y = RandomGenerator.Next(-SquareSize - 100, Constants.ScreenHeight + 100);
       if (x < BoardWidth / 2)
       {
        newOriginDestinationVector.Origin.X = -SquareSize - RandomGenerator.Next(100);
       }
       else
       {
-       newOriginDestinationVector.Origin.X = 1280 + RandomGenerator.Next(100);
+       newOriginDestinationVector.Origin.X = Constants.ScreenWidth + RandomGenerator.Next(100);
       }
      }
      DealingSquaresVectors.Add(newOriginDestinationVector);
@@ -334,7 +334,7 @@ namespace VeldeTia
      if (BoardSquares[x, y].HasCover && BoardSquares[x, y].HasMine == false)
      {
       count++;
-      if (count > 2)
+      if (count > Constants.TrialLimit_SquaresToUncover)
       {
        return false;
       }
@@ -353,13 +353,13 @@ namespace VeldeTia
    switch(GetDifficulty())
    {
     case 0:
-     limit = 15;
+     limit = Constants.TrialLimit_MovementsForDifficulty0;
      break;
     case 2:
-     limit = 25;
+     limit = Constants.TrialLimit_MovementsForDifficulty2;
      break;
     default:
-     limit = 20;
+     limit = Constants.TrialLimit_MovementsForDifficulty1AndCustom;
      break;
    }
    if (TrialMovements >= limit)
@@ -425,7 +425,7 @@ namespace VeldeTia
    if (GameplayState == EGameplayState.GameOver || GameplayState == EGameplayState.Completed)
    {
     Texture2D texture = (GameplayState == EGameplayState.GameOver) ? Textures.GameOver : Textures.Congratulations;
-    int textureX = (1280 - texture.Width) / 2;
+    int textureX = (Constants.ScreenWidth - texture.Width) / 2;
     int textureY = ScoreboardsY + 4;
     mySpriteBatch.Draw(texture, new Vector2(textureX, textureY), Color.White);
     // Moves both scoreboards outward so the game-over or congratulations image between them stays
@@ -454,7 +454,7 @@ namespace VeldeTia
     {
      // With both tangents equal to Destination the curve eases into place over 180 frames; at
      // frame 90 the amount is 0.5, and at 180 the square sits exactly on Destination.
-     Vector2 currentPosition = Vector2.Hermite(vector.Origin, vector.Destination, vector.Destination, vector.Destination, (float)DealingSquaresCurrentFrame / (float)180);
+     Vector2 currentPosition = Vector2.Hermite(vector.Origin, vector.Destination, vector.Destination, vector.Destination, (float)DealingSquaresCurrentFrame / Constants.DealingPartOneFrames);
      mySpriteBatch.Draw(Textures.BoardSquare, new Rectangle((int)currentPosition.X, (int)currentPosition.Y, SquareSize, SquareSize), BoardSquareAndScoreboardBackgroundTransparency);
     }
    }
@@ -469,7 +469,7 @@ namespace VeldeTia
     }
     // Covers appear row by row over 45 frames; on a 9x9 board at frame 15 this gives 15*81/45 = 27
     // squares, three full rows.
-    int squaresLimit = (DealingSquaresCurrentFrame * (BoardWidth * BoardHeight)) / 45;
+    int squaresLimit = (DealingSquaresCurrentFrame * (BoardWidth * BoardHeight)) / Constants.DealingPartTwoFrames;
     int squaresCount = 0;
     for (int y = 0; y < BoardHeight; y++)
     {
@@ -507,7 +507,7 @@ namespace VeldeTia
    // The same 45-frame reveal limit also drives the board during play and the reverse animation.
    // Play starts with the frame at 45 so every square is drawn, and DesDealingSquares counts it
    // down to 0 to remove squares in reverse order.
-   int squaresLimit = (DealingSquaresCurrentFrame * (BoardWidth * BoardHeight)) / 45;
+   int squaresLimit = (DealingSquaresCurrentFrame * (BoardWidth * BoardHeight)) / Constants.DealingPartTwoFrames;
    int squaresCount = 0;
 
    for (int y = 0; y < BoardHeight; y++)
@@ -690,7 +690,7 @@ namespace VeldeTia
    // A fresh press skips the animation and jumps to the frame where the board is fully drawn.
    if (Input.PressedState.SelectSquare && !Input.PreviousPressedState.SelectSquare)
    {
-    DealingSquaresCurrentFrame = 45;
+    DealingSquaresCurrentFrame = Constants.DealingPartTwoFrames;
     GameplayState = EGameplayState.Playing;
     return;
    }
@@ -698,7 +698,7 @@ namespace VeldeTia
    {
     // Phase one flies the squares in over 180 frames; phase two then lays the covers over 45
     // frames, with a sound every 7 frames.
-    if (DealingSquaresCurrentFrame == 180)
+    if (DealingSquaresCurrentFrame == Constants.DealingPartOneFrames)
     {
      DealingSquaresVectors.Clear();
      DealingSquaresCurrentFrame = 0;
@@ -711,7 +711,7 @@ namespace VeldeTia
     {
      Sounds.PlayUncoverSquare();
     }
-    if (DealingSquaresCurrentFrame == 45)
+    if (DealingSquaresCurrentFrame == Constants.DealingPartTwoFrames)
     {
      GameplayState = EGameplayState.Playing;
      return;
@@ -762,7 +762,7 @@ namespace VeldeTia
      CheckAndEnqueueUncoverSquare(AdjacentPoint.X, AdjacentPoint.Y);
     }
    }
-   UncoverWaitCounter = 3;
+   UncoverWaitCounter = Constants.UncoverWaitFrames;
   }
 
   /// <summary>
@@ -969,15 +969,15 @@ namespace VeldeTia
   /// </summary>
   public static int? GetDifficulty()
   {
-   if (BoardWidth == 9 && BoardHeight == 9 && BoardMines == 10)
+   if (BoardWidth == Constants.Difficulty0_Width && BoardHeight == Constants.Difficulty0_Height && BoardMines == Constants.Difficulty0_Mines)
    {
     return 0;
    }
-   if (BoardWidth == 16 && BoardHeight == 16 && BoardMines == 40)
+   if (BoardWidth == Constants.Difficulty1_Width && BoardHeight == Constants.Difficulty1_Height && BoardMines == Constants.Difficulty1_Mines)
    {
     return 1;
    }
-   if (BoardWidth == 30 && BoardHeight == 16 && BoardMines == 99)
+   if (BoardWidth == Constants.Difficulty2_Width && BoardHeight == Constants.Difficulty2_Height && BoardMines == Constants.Difficulty2_Mines)
    {
     return 2;
    }
