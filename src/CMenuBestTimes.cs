@@ -32,8 +32,6 @@ namespace VeldeTia
         {
             base.Draw(mySpriteBatch);
 
-            Color MyTextColor = TextColor;
-
             // The width of "0" is the fixed cell width for the monospaced numbers.
             int digitsWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
             int secondsWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.Seconds).X;
@@ -42,19 +40,19 @@ namespace VeldeTia
             int nameX = rankX + digitsWidth * 2 + PanelPaddingHorizontal;
             int secondsX = PanelRectangle.Right - PanelPaddingHorizontal - secondsWidth;
             
-            string MyString = "";
+            string title = "";
             // Only 0 to 2 get a title; any other value leaves it blank, and the BestTimes lookup
             // below would be indexed with that value.
             switch (DifficultyToShow)
             {
-                case 0: MyString = (Texts.MenuBestTimes_Part1 + Texts.Difficulty0 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
-                case 1: MyString = (Texts.MenuBestTimes_Part1 + Texts.Difficulty1 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
-                case 2: MyString = (Texts.MenuBestTimes_Part1 + Texts.Difficulty2 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
+                case 0: title = (Texts.MenuBestTimes_Part1 + Texts.Difficulty0 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
+                case 1: title = (Texts.MenuBestTimes_Part1 + Texts.Difficulty1 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
+                case 2: title = (Texts.MenuBestTimes_Part1 + Texts.Difficulty2 + Texts.MenuBestTimes_Part2).ToUpper(CultureInfo.InvariantCulture); break;
             }
-            DrawStringWithShadowBoldCentered(mySpriteBatch, MyString, Grid2PixelY(0), MyTextColor);
+            DrawStringWithShadowBoldCentered(mySpriteBatch, title, Grid2PixelY(0), TextColor);
 
-            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2(nameX, Grid2PixelY(1)), MyTextColor);
-            DrawStringWithShadow(mySpriteBatch, Texts.Seconds, new Vector2(secondsX, Grid2PixelY(1)), MyTextColor);
+            DrawStringWithShadow(mySpriteBatch, Texts.Name, new Vector2(nameX, Grid2PixelY(1)), TextColor);
+            DrawStringWithShadow(mySpriteBatch, Texts.Seconds, new Vector2(secondsX, Grid2PixelY(1)), TextColor);
 
             List<CBestTime> CurrentBestTimes = Globals.BestTimes[DifficultyToShow];
 
@@ -67,7 +65,7 @@ namespace VeldeTia
                 string rankString = (i + 1).ToString() + ".";
                 // Right-aligns ranks on a three-digit boundary, so "1." and "10." end in the same
                 // column.
-                DrawStringWithShadowMonospaced(mySpriteBatch, rankString, new Vector2(RankBaseX - digitsWidth * rankString.Length, LineY), MyTextColor, digitsWidth);
+                DrawStringWithShadowMonospaced(mySpriteBatch, rankString, new Vector2(RankBaseX - digitsWidth * rankString.Length, LineY), TextColor, digitsWidth);
 
                 if (i < CurrentBestTimes.Count)
                 {

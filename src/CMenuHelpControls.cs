@@ -29,10 +29,7 @@ namespace VeldeTia
             int ContentY = Grid2PixelY(2);
             int RowCount = 0;
             int LeftPosition = PanelRectangle.X + Grid2PixelSize;
-            int TextLeftPosition = LeftPosition + 1 * 60;
-            // This assignment overrides the one above, so the text column starts 118 pixels from
-            // the left edge.
-            TextLeftPosition = LeftPosition + 1 * 118;
+            int TextLeftPosition = LeftPosition + 118;
             // Rows are 60 pixels apart, counted from grid row 2 below the title.
             mySpriteBatch.Draw(Textures.Controller_LeftThumbstick, new Vector2(LeftPosition, ContentY + 60 * RowCount), Color.White);
             mySpriteBatch.Draw(Textures.Controller_DPad, new Vector2(LeftPosition + 57, ContentY + 60 * RowCount), Color.White);
@@ -74,8 +71,7 @@ namespace VeldeTia
             {
                 Sounds.MenuSelect.Play();
                 //Change to relevant menu
-                CMenuHelpRules MH = new CMenuHelpRules();
-                MH.Show();
+                new CMenuHelpRules().Show();
             }
             else if (Input.PressedState.MenuBOrBack && !Input.PreviousPressedState.MenuBOrBack)
             {

@@ -51,7 +51,7 @@ namespace VeldeTia
 			if (Input.PressedState.MenuBOrBack && !Input.PreviousPressedState.MenuBOrBack)
 			{
 				Sounds.MenuSelect.Play();
-				(new CMenuHelpControls()).Show();
+				new CMenuHelpControls().Show();
 			}						
 		}
 	}

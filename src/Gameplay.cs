@@ -388,8 +388,7 @@ namespace VeldeTia
     int numberToShow;
     if (j >= 0)
     {
-     string number2 = numberString[j].ToString();
-     if (j == 0 && number2 == "-")
+     if (j == 0 && numberString[j] == '-')
      {
       numberToShow = 11;
      }

@@ -129,14 +129,9 @@ namespace VeldeTia
 				// here.
 				List<List<CBestTime>> bestTimes = new List<List<CBestTime>>();
 
-				List<CBestTime> difficulty0 = new List<CBestTime>();
-				bestTimes.Add(difficulty0);
-
-				List<CBestTime> difficulty1 = new List<CBestTime>();
-				bestTimes.Add(difficulty1);
-
-				List<CBestTime> difficulty2 = new List<CBestTime>();
-				bestTimes.Add(difficulty2);
+				bestTimes.Add(new List<CBestTime>());
+				bestTimes.Add(new List<CBestTime>());
+				bestTimes.Add(new List<CBestTime>());
 
 				Globals.BestTimes = bestTimes;
 			}

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using System.Globalization;
 
 namespace VeldeTia
 {
@@ -34,7 +33,6 @@ namespace VeldeTia
 		{
 			base.Initialize();
 
-			string systemLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 			Texts.LoadEnglish();
 
 			// Some display modes report 0, so 60 is assumed.
