@@ -99,7 +99,7 @@ namespace VeldeTia
         {
             base.Update();
 
-            // From the end of a game only A leaves, and it resumes play; otherwise only B returns
+            // From the end of a game only A leaves, withdrawing the board; otherwise only B returns
             // to the main menu.
             if (FromEndGame && Input.PressedState.MenuA && !Input.PreviousPressedState.MenuA)
             {
